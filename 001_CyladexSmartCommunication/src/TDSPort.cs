@@ -10,12 +10,6 @@ using System.Security.Cryptography;
 
 namespace Cyladex.SmartCommunication
 {
-    public delegate void ExtReportEventHandler(byte Cen, int State, ushort Number, byte FunCode, byte Fun);
-    public delegate void IntReportEventHandler(byte[] TmpInt);
-    public delegate void LogReportEventHandler(char[] TmpLog);
-    public delegate void LicReportEventHandler(byte TmpState);
-    public delegate void AlarmReportEventHandler(byte Type, int Number, byte byGebied, byte bySource, string[] Alarm);
-    public delegate void CCTSigEventHandler();
 
 
     public class Tds_Port

@@ -69,7 +69,7 @@ namespace Cyladex.SmartLogic
         {
             mGuiName = "";
             mProsoftVersion = "";
-            mRuntimeVersion = ea6e64lxcMYWkHJLHe.ld5jCGLHtTbDaln0Y4.STHpOFeb1(2508);
+            mRuntimeVersion = ProtectedStrings.Get(2508);
             mCentralesString = "";
             // Default layout size of 1024 by 768 until a loaded layout sets its own.
             mBreedte = 1024;
