@@ -538,6 +538,10 @@ namespace Cyladex.SmartCommunication
                 MessageReceived = true;
                 AckReceived = true;
             }
+            else
+            {
+                AnswerRec.Add(k);
+            }
 
         }
 
@@ -682,6 +686,8 @@ namespace Cyladex.SmartCommunication
             else
                 mActivated = false;
             push(new LicenseData(RecBuff[3]));
+            if (LicReport != null)
+                LicReport(RecBuff[3]);
         }
 
         /// <summary>
@@ -704,6 +710,8 @@ namespace Cyladex.SmartCommunication
                 ext,
                 fun,
                 part));
+            if (ExtReport != null)
+                ExtReport(RecBuff[3], RecBuff[4], ext, fun, part);
         }
 
         /// <summary>
@@ -805,9 +813,14 @@ namespace Cyladex.SmartCommunication
             RSAKeyInfo.P = Convert.FromBase64String("99QUwyZnoWuKaEGp/pIrULxX9PrzMt8d3ImojsHEn5xNrmk+3e8DY9JdRw00ID8vx678JYVlR9bqxqThe371QLd2t5YeiiwHBNE2yJkJMA/InAAFB9GvE2b8reRSRWPEBoPxeUZnBM4KtX07EWzVQw8GFjgNwaWPqSUSN/9FPl8=");
             RSAKeyInfo.InverseQ = Convert.FromBase64String("LvbT5l5Cr10igxgvnrAP/XiycvB6KyjKXzcXeqhU5jB0HKxOE8r4SSmagZ51p14mj/MxxgyASRC4kLvIXAKtgaXjUwvuBHTQoMEnVVwheyXVng1SJQgYycCFJBUCBEejyNeAvxgkw5HWG3BHJGw8rc/NjtjmxlKxBeE8ndDMYbI=");
 
-            RSAalg.ImportParameters(RSAKeyInfo);
-            byte[] toSigned = Encoding.ASCII.GetBytes(toSign);
-            byte[] SignedData = RSAalg.SignData(toSigned, "SHA1");
+            byte[] SignedData = new byte[0];
+            try
+            {
+                RSAalg.ImportParameters(RSAKeyInfo);
+                byte[] toSigned = Encoding.ASCII.GetBytes(toSign);
+                SignedData = RSAalg.SignData(toSigned, "SHA1");
+            }
+            catch (Exception) { }
             string s = Convert.ToBase64String(SignedData);
 
             string toSend = nonces + "TDSCCTLicDatBodyV001" + s + "CCEE04" + mKey;
