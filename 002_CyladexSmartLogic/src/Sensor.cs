@@ -348,17 +348,17 @@ namespace Cyladex.SmartLogic
             }
 
             // When the text is too long, the unit is dropped first, and only if it is still over 6
-            // characters is the overflow text used. Replace removes every occurrence, so an empty
-            // unit leaves the text unchanged.
+            // characters is the overflow text used. Only the unit just appended is cut off, so an
+            // empty unit leaves the text unchanged.
             if (text.Length > 6)
             {
                 if (mShowRealTime)
                 {
-                    text = text.Replace(mRTUnit, "");
+                    text = text.Substring(0, text.Length - mRTUnit.Length);
                 }
                 else
                 {
-                    text = text.Replace(mUnit, "");
+                    text = text.Substring(0, text.Length - mUnit.Length);
                 }
 
                 if (text.Length > 6)
