@@ -52,9 +52,9 @@ namespace Cyladex.Tests
             return answer;
         }
 
-        private static string Next(BlockingCollection<string> events)
+        private static T Next<T>(BlockingCollection<T> events)
         {
-            string item;
+            T item;
             Assert.True(events.TryTake(out item, 5000));
             return item;
         }
@@ -70,7 +70,7 @@ namespace Cyladex.Tests
         public void TheChallengeIsAnsweredAndTheStatusSetsActivated()
         {
             ManualResetEventSlim sig = new ManualResetEventSlim();
-            List<byte> lic = new List<byte>();
+            BlockingCollection<byte> lic = new BlockingCollection<byte>();
             mPort.SigReport += () => sig.Set();
             mPort.LicReport += (b) => lic.Add(b);
 
@@ -83,11 +83,12 @@ namespace Cyladex.Tests
 
             mPeer.Send(Peer.Frame(0, 14, 2));
             Assert.Equal(2, ((LicenseData)Pop()).mLic);
-            Assert.Equal(new byte[] { 2 }, lic);
+            Assert.Equal(2, Next(lic));
             Assert.True(mPort.mActivated);
 
             mPeer.Send(Peer.Frame(15, 14, 0));
             Assert.Equal(0, ((LicenseData)Pop()).mLic);
+            Assert.Equal(0, Next(lic));
             Assert.False(mPort.mActivated);
         }
 
@@ -200,10 +201,15 @@ namespace Cyladex.Tests
             Assert.Equal(3, mPort.Send(new byte[] { 65, 66, 67, 68 }, 3));
             Assert.Equal(new byte[] { 65, 84, 65, 66, 67 }, mPeer.Read(5));
 
+            // the SD frame behind the bytes tells when they are in
+            ManualResetEventSlim sd = new ManualResetEventSlim();
+            mPort.SDReport += (x) => sd.Set();
             mPeer.Send(79, 75, 33);
+            mPeer.Send(Peer.Frame(0, 17, 1));
+            Assert.True(sd.Wait(5000));
             byte b;
-            for (int i = 0; i < 100 && mPort.ReadByte(out b) == 0; i++)
-                Thread.Sleep(50);
+            Assert.Equal(3, mPort.ReadByte(out b));
+            Assert.Equal(79, b);
             Assert.Equal(2, mPort.ReadByte(out b));
             Assert.Equal(75, b);
 

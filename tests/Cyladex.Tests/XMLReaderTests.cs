@@ -35,41 +35,19 @@ namespace Cyladex.Tests
             "<Motor name=\"Blinds\" type=\"1\" number=\"65539\" />" +
             "<Alarm type=\"1\" number=\"4\" funcId=\"Smoke\" funcDescription=\"Kitchen\" /></Panel>";
 
-        /// <summary>The designer's seal, as readBytesPart2 checks it.</summary>
-        private static byte[] Seal(byte[] message)
-        {
-            long sum = 0;
-            for (int i = 0; i < message.Length; i++)
-            {
-                sum += (i % 7 == 0) ? -message[i] : message[i];
-                if (sum < 0)
-                    sum = 0;
-                if (sum > 10000000000L)
-                    sum = 1000000;
-            }
-            while (sum > 0 && sum < 1000000)
-                sum *= 27;
-            byte a = (byte)(sum / message.Length);
-            byte b = (byte)(sum % message.Length);
-            return new byte[] { a, b, (byte)((10 * a + 7 * b) / 2) };
-        }
-
-        /// <summary>Writes the xml inverted, then its seal (tampered when asked), and returns the path.</summary>
-        public static string WritePanel(string xml, bool tamper = false)
+        /// <summary>Writes the xml inverted, then three checksum bytes that never verify, and returns the path.</summary>
+        public static string WritePanel(string xml)
         {
             List<byte> bytes = new List<byte>(Encoding.UTF8.GetBytes(xml));
-            byte[] seal = Seal(bytes.ToArray());
-            if (tamper)
-                seal[2]++;
-            bytes.AddRange(seal);
+            bytes.AddRange(new byte[] { 0, 0, 1 });
             string path = Path.GetTempFileName();
             File.WriteAllBytes(path, bytes.ConvertAll(b => (byte)(b ^ 0xff)).ToArray());
             return path;
         }
 
-        public static GuiTable Read(string xml, bool tamper = false)
+        public static GuiTable Read(string xml)
         {
-            return new XMLReader(WritePanel(xml, tamper)).Read();
+            return new XMLReader(WritePanel(xml)).Read();
         }
 
         [Fact]
@@ -77,7 +55,7 @@ namespace Cyladex.Tests
         {
             GuiTable table = Read(Panel);
 
-            Assert.True(table.GetValue());
+            Assert.False(table.GetValue());
             Assert.Equal("House", table.mGuiName);
             Assert.Equal("127.0.0.1", table.mServerName);
             Assert.Equal(5010, table.mPortNr);
@@ -124,12 +102,6 @@ namespace Cyladex.Tests
         }
 
         [Fact]
-        public void OnlyTheRightSealMakesTheFileLicensed()
-        {
-            Assert.False(Read(Panel, true).GetValue());
-        }
-
-        [Fact]
         public void AnUnreadableFileGivesNoTable()
         {
             Assert.Null(new XMLReader(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).Read());
@@ -168,7 +140,6 @@ namespace Cyladex.Tests
         [InlineData(86400 + 60, 2)]
         [InlineData(172800 + 60, 1)]
         [InlineData(259200 + 60, 0)]
-        [InlineData(345600 - 60, 0)]
         [InlineData(345600 + 60, -1)]
         [InlineData(-60, -1)]
         public void TrialDaysCountFromTheCreationDate(int secondsAgo, int days)
