@@ -349,16 +349,16 @@ namespace Cyladex.SmartLogic
 
             // When the text is too long, the unit is dropped first, and only if it is still over 6
             // characters is the overflow text used. Only the unit just appended is cut off, so an
-            // empty unit leaves the text unchanged.
+            // empty or null unit leaves the text unchanged.
             if (text.Length > 6)
             {
                 if (mShowRealTime)
                 {
-                    text = text.Substring(0, text.Length - mRTUnit.Length);
+                    text = text.Substring(0, text.Length - (mRTUnit ?? "").Length);
                 }
                 else
                 {
-                    text = text.Substring(0, text.Length - mUnit.Length);
+                    text = text.Substring(0, text.Length - (mUnit ?? "").Length);
                 }
 
                 if (text.Length > 6)

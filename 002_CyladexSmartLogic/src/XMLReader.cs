@@ -262,10 +262,11 @@ namespace Cyladex.SmartLogic
 
             // centrales
 
-            try
+            nodeList = mDocument.GetElementsByTagName("Centrale");
+            for (int index = 0; index < nodeList.Count; index++)
             {
-                nodeList = mDocument.GetElementsByTagName("Centrale");
-                for (int index = 0; index < nodeList.Count; index++)
+                // a centrale that can't be read is skipped, the others are kept
+                try
                 {
                     XmlNode node = nodeList.Item(index);
                     XmlNamedNodeMap genAtWords1 = node.Attributes;
@@ -274,10 +275,10 @@ namespace Cyladex.SmartLogic
                     int etikNr = int.Parse(genAtWords1.GetNamedItem("indexNumber").Value);
                     tList.mCentrales.Add(etikNr, new TTCentrale(sName, number));
                 }
-            }
-            catch (Exception)
-            {
+                catch (Exception)
+                {
                 
+                }
             }
         }
         //end general data

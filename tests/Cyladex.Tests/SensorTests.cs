@@ -58,6 +58,9 @@ namespace Cyladex.Tests
             Assert.Equal("123455", new Sensor("s", NbtConstants.SENS_PULSE, None, None, None, None, 1, "", "5", 0, true, 1, NbtConstants.TIMEBASE_UUR).GetDisplayVal(123455.0));
             Assert.Equal("", Pulse("kWh", false).GetDisplayVal(1234567.0));
             Assert.Equal("", Pulse("", false).GetDisplayVal(1234567.0));
+            // a null unit, as a caller may give, is no unit
+            foreach (bool realTime in new[] { false, true })
+                Assert.Equal("", new Sensor("s", NbtConstants.SENS_PULSE, None, None, None, None, 1, null, null, 0, realTime, 1, NbtConstants.TIMEBASE_UUR).GetDisplayVal(1234567.0));
         }
 
         [Fact]
