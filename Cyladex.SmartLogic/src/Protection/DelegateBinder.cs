@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 
-namespace HNrk8fYvnT5VAqLkd5
+namespace Protection
 {
     internal class DelegateBinder
     {
