@@ -159,7 +159,7 @@ namespace Cyladex.SmartCommunication
             }
         }
         #endregion
-        #region Diddly Dinges
+        #region Commands
 
         /// <summary>
         /// Interface get
@@ -170,7 +170,7 @@ namespace Cyladex.SmartCommunication
         public int InterfaceGet(byte cen, byte bus, byte adres)
         {
             List<byte> tosend = new List<byte>(4);
-            tosend.Add(5);
+            tosend.Add(CCTAIT);
             tosend.Add(cen);
             tosend.Add(bus);
             tosend.Add(adres);
@@ -200,9 +200,9 @@ namespace Cyladex.SmartCommunication
                 lenght = data.Length;
 
             tosend = new List<byte>(6 + lenght);
-            tosend.Add(7);
+            tosend.Add(CCTSEL);
             tosend.Add(cen);
-            tosend.Add(((byte)Fnc));
+            tosend.Add((byte)Fnc);
             tosend.Add((byte)((Number & 0xFF00) >> 8));
             tosend.Add((byte)(Number & 0xFF));
             tosend.Add(setting);
@@ -224,7 +224,7 @@ namespace Cyladex.SmartCommunication
                 return 0;
 
             List<byte> tosend = new List<byte>(5);
-            tosend.Add(6);
+            tosend.Add(CCTGEL);
             tosend.Add(cen);
             tosend.Add(Fnc);
             tosend.Add((byte)((ld & 0xFF00) >> 8));
@@ -252,7 +252,7 @@ namespace Cyladex.SmartCommunication
                 else
                     tosend = new List<byte>(3 + (loads.Count - startIndex) * 2);
 
-                tosend.Add(9);
+                tosend.Add(CCTFGG);
                 tosend.Add(cen);
                 tosend.Add((byte)fnc);
 
@@ -279,7 +279,7 @@ namespace Cyladex.SmartCommunication
                 return 0;
 
             List<byte> tosend = new List<byte>(3);
-            tosend.Add(3);
+            tosend.Add(CCTLFN);
             tosend.Add((byte)Fnc);
             tosend.Add((byte)State);
             return TransmitData(tosend.ToArray());
@@ -380,7 +380,7 @@ namespace Cyladex.SmartCommunication
 
                 buff = new byte[len + 1];
                 buff[0] = 2;
-                buff[1] = (byte)(len);
+                buff[1] = len;
                 checksum = (byte)(2 + len);
                 for (i = 0; i < len - 2; i++)
                 {
@@ -395,8 +395,7 @@ namespace Cyladex.SmartCommunication
                     myEth.SendBytes(buff);
 
                     // Wait at most 5 seconds until the data has been sent
-                    DateTime date3 = DateTime.Now;
-                    ticks = date3.Ticks;
+                    ticks = DateTime.Now.Ticks;
                     timedOut = false;
                     while (!timedOut && myEth.nrBytesToSend() > 0)
                     {
@@ -430,8 +429,7 @@ namespace Cyladex.SmartCommunication
         /// <param name="tijd">time in milliseconds</param>
         private void WaitForAck(int tijd)
         {
-            DateTime date3 = DateTime.Now;
-            long ticks = date3.Ticks;
+            long ticks = DateTime.Now.Ticks;
             bool timedOut = false;
             while (!timedOut && !MessageReceived)
             {
@@ -441,10 +439,10 @@ namespace Cyladex.SmartCommunication
         }
 
         /// <summary>
-        /// Receive data
+        /// Receive one byte
         /// </summary>
         /// <param name="k"></param>
-        private void ReceiveData(byte k)
+        private void ReceiveByte(byte k)
         {
             // Xor the data ourselves, because the port doesn't' do it
             if (rxStarted)
@@ -532,7 +530,7 @@ namespace Cyladex.SmartCommunication
                 mMessageRec.Add(k);
                 return;
             }
-            else if (k == 10 || k == (byte)13)
+            else if (k == 10 || k == 13)
             {
                 // Acknak
                 MessageReceived = true;
@@ -565,7 +563,6 @@ namespace Cyladex.SmartCommunication
 
             lock (mMessageRec)
             {
-                byte k;
                 byte[] data;
                 while (myEth.nrBytesAvailable() > 0)
                 {
@@ -574,8 +571,7 @@ namespace Cyladex.SmartCommunication
                     {
                         for (int i = 0; i < data.Length; i++)
                         {
-                            k = data[i];
-                            ReceiveData(k);
+                            ReceiveByte(data[i]);
                         }
                     }
                     else
@@ -757,15 +753,15 @@ namespace Cyladex.SmartCommunication
             if (RecBuff.Count < 11)
                 return;
             int nr = (RecBuff[5] << 8) | RecBuff[6];
-            byte[] textBytes1 = new byte[(byte)RecBuff[10]];
+            byte[] textBytes1 = new byte[RecBuff[10]];
             if (11 + textBytes1.Length >= RecBuff.Count)
                 return;
             RecBuff.CopyTo(11, textBytes1, 0, textBytes1.Length);
             string Text1 = Encoding.UTF8.GetString(textBytes1).Trim();
 
-            int textLength1 = 11 + (byte)RecBuff[10];
+            int textLength1 = 11 + RecBuff[10];
 
-            byte[] textBytes2 = new byte[(byte)RecBuff[textLength1]];
+            byte[] textBytes2 = new byte[RecBuff[textLength1]];
             if (textLength1 + 1 + textBytes2.Length > RecBuff.Count)
                 return;
             RecBuff.CopyTo(textLength1 + 1, textBytes2, 0, textBytes2.Length);
@@ -795,7 +791,7 @@ namespace Cyladex.SmartCommunication
                 _RecBuf));
         }
         #endregion
-        #region Diddly Doodoo
+        #region Licence answer
 
         private void dowork()
         {
