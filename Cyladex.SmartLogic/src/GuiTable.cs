@@ -102,15 +102,15 @@ namespace Cyladex.SmartLogic
         {
             int i;
             int j;
-            int k;
+            int cen;
 
             for (i = 0; i < mPages.Count; i++)
             {
                 for (j = 0; j < mPages[i].mItems.Count; j++)
                 {
-                    k = mPages[i].mItems[j].mCentrale;
-                    int l = mPages[i].mItems[j].mFnc;
-                    DeviceKey key = new DeviceKey(k, l, mPages[i].mItems[j].mLd);
+                    cen = mPages[i].mItems[j].mCentrale;
+                    int fnc = mPages[i].mItems[j].mFnc;
+                    DeviceKey key = new DeviceKey(cen, fnc, mPages[i].mItems[j].mLd);
                     List<Item> value;
                     if (mDeviceRefs.ContainsKey(key))
                     {
@@ -124,18 +124,18 @@ namespace Cyladex.SmartLogic
                         mDeviceRefs.Add(key, value);
                     }
 
-                    // Function code 2 registers one Dimmer per controller and address; when
+                    // A dimmer function registers one Dimmer per controller and address; when
                     // several items share an address, the name of the first one found wins.
-                    if (l == 2 && !mDimmers.ContainsKey(new TTAdres(k, mPages[i].mItems[j].mLd)))
+                    if (fnc == NbtConstants.FNC_DIM && !mDimmers.ContainsKey(new TTAdres(cen, mPages[i].mItems[j].mLd)))
                     {
-                        mDimmers.Add(new TTAdres(k, mPages[i].mItems[j].mLd), new Dimmer(mPages[i].mItems[j].mName));
+                        mDimmers.Add(new TTAdres(cen, mPages[i].mItems[j].mLd), new Dimmer(mPages[i].mItems[j].mName));
                     }
 
-                    // Function code 217 registers an RGBFunctie the same way, first name found
+                    // An RGB function registers an RGBFunctie the same way, first name found
                     // wins.
-                    if (l == 217 && !mRGBRefs.ContainsKey(new TTAdres(k, mPages[i].mItems[j].mLd)))
+                    if (fnc == NbtConstants.FNC_RGB && !mRGBRefs.ContainsKey(new TTAdres(cen, mPages[i].mItems[j].mLd)))
                     {
-                        mRGBRefs.Add(new TTAdres(k, mPages[i].mItems[j].mLd), new RGBFunctie(mPages[i].mItems[j].mName));
+                        mRGBRefs.Add(new TTAdres(cen, mPages[i].mItems[j].mLd), new RGBFunctie(mPages[i].mItems[j].mName));
                     }
                 }
             }

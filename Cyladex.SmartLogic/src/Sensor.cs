@@ -152,16 +152,15 @@ namespace Cyladex.SmartLogic
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string getModeString()
         {
-            // The mode values match the FNC_TEMP* codes 94-96 and 105-107. Any other mode returns
-            // the default text.
+            // The modes are FNC_TEMP* codes. Any other mode returns the default text.
             switch (mMode)
             {
-                case 107: return ProtectedStrings.Get(2178);
-                case 95: return ProtectedStrings.Get(2194);
-                case 105: return ProtectedStrings.Get(2206);
-                case 96: return ProtectedStrings.Get(2218);
-                case 94: return ProtectedStrings.Get(2230);
-                case 106: return ProtectedStrings.Get(2242);
+                case NbtConstants.FNC_TEMPHEATP: return ProtectedStrings.Get(2178);
+                case NbtConstants.FNC_TEMPHEAT: return ProtectedStrings.Get(2194);
+                case NbtConstants.FNC_TEMPVENT: return ProtectedStrings.Get(2206);
+                case NbtConstants.FNC_TEMPCOOL: return ProtectedStrings.Get(2218);
+                case NbtConstants.FNC_TEMPAUTO: return ProtectedStrings.Get(2230);
+                case NbtConstants.FNC_TEMPSTOP: return ProtectedStrings.Get(2242);
             }
 
             return ProtectedStrings.Get(2254);
@@ -197,7 +196,6 @@ namespace Cyladex.SmartLogic
             string text = "";
 
             double val;
-            double val2;
             // Every raw value from MAX_SENS up is treated as a status code and never converted.
             // Codes not listed, such as ERROR_ERROR, fall to the generic text.
             if (value >= NbtConstants.MAX_SENS)
@@ -246,8 +244,7 @@ namespace Cyladex.SmartLogic
 
                 default:
                     {
-                        val2 = ConvertSensValToLux(value);
-                        text = FormatLux(val2);
+                        text = FormatLux(ConvertSensValToLux(value));
                         break;
                     }
             }

@@ -34,12 +34,12 @@ namespace Cyladex.SmartLogic
                 }
                 byte[] decoded = readBytesPart2(intList);
 
-                MemoryStream byteStrem = new MemoryStream(decoded);
+                MemoryStream byteStream = new MemoryStream(decoded);
                 mDocument = new XmlDocument();
                 // With no resolver, Load does not fetch external DTDs or entities that the decoded
                 // XML refers to.
                 mDocument.XmlResolver = null;
-                mDocument.Load(byteStrem);
+                mDocument.Load(byteStream);
             }
             catch (Exception)
             {
@@ -347,9 +347,9 @@ namespace Cyladex.SmartLogic
 
                         int param2 = int.Parse(itemAtWords.GetNamedItem("param2").Value);
 
-                        // For param3 6, only the low 16 bits of values above 0x10000 are kept.
-                        // Example: 0x10005 becomes 5. Exactly 0x10000 is left unchanged.
-                        if (param3 == 6 && param2 > 0x10000)
+                        // For motor functions, only the low 16 bits of values above 0x10000 are
+                        // kept. Example: 0x10005 becomes 5. Exactly 0x10000 is left unchanged.
+                        if (param3 == NbtConstants.FNC_MTRFNC && param2 > 0x10000)
                         {
                             param2 = param2 & 0xFFFF;
                         }
@@ -439,10 +439,10 @@ namespace Cyladex.SmartLogic
                     XmlNamedNodeMap itemAtWords = subnode.Attributes;
                     try
                     {
-                        // Type 1011 marks the whole page as a video doorphone page. The item is
-                        // still added below.
+                        // A video doorphone item marks the whole page as a video doorphone page.
+                        // The item is still added below.
                         int type = int.Parse(itemAtWords.GetNamedItem("type").Value);
-                        if (type == 1011)
+                        if (type == NbtConstants.FNC_VIDEO_DOORPHONE)
                         {
                             tList.mPages[index].mIsVideoDoorPhonePage = true;
                         }
@@ -559,10 +559,10 @@ namespace Cyladex.SmartLogic
                 XmlNode node = nodeList[index];
                 XmlNamedNodeMap genAtWords = node.Attributes;
 
-                String name = (String)genAtWords.GetNamedItem("name").Value;
+                String name = genAtWords.GetNamedItem("name").Value;
                 int[] values = new int[2];
                 int[] times = new int[2];
-                int[] hreshold= new int[2];
+                int[] threshold= new int[2];
                 int[] hyster = new int[2];
 
                 int iType = int.Parse(genAtWords.GetNamedItem("type").Value);
@@ -574,31 +574,31 @@ namespace Cyladex.SmartLogic
                 times[0] = int.Parse(genAtWords.GetNamedItem("time0").Value);
                 times[1] = int.Parse(genAtWords.GetNamedItem("time1").Value);
 
-                hreshold[0] = int.Parse(genAtWords.GetNamedItem("threshold0").Value);
-                hreshold[1] = int.Parse(genAtWords.GetNamedItem("threshold1").Value);
+                threshold[0] = int.Parse(genAtWords.GetNamedItem("threshold0").Value);
+                threshold[1] = int.Parse(genAtWords.GetNamedItem("threshold1").Value);
 
                 hyster[0] = int.Parse(genAtWords.GetNamedItem("hysteresis0").Value);
                 hyster[1] = int.Parse(genAtWords.GetNamedItem("hysteresis1").Value);
 
                 int functie = int.Parse(genAtWords.GetNamedItem("function").Value);
 
-                // Types 7 and 102 carry temperature settings, and types 8 and 9 carry RF detector
-                // and door settings. Other types use only the common fields. Sensors are keyed by
-                // central number and function.
-                if(iType == 7 || iType == 102) 
+                // Analog and wind sensors carry temperature settings, and pulse and power sensors
+                // carry RF detector and door settings. Other types use only the common fields.
+                // Sensors are keyed by central number and function.
+                if(iType == NbtConstants.SENS_ANALOG || iType == NbtConstants.SENS_WIND) 
                 {
                     // float.Parse uses the current culture, so the decimal separator in the file
                     // must match the system locale.
                     float tempOff = float.Parse(genAtWords.GetNamedItem("tempOffset").Value);
                     float tempInc = float.Parse(genAtWords.GetNamedItem("tempIncrement").Value);
                     String kOrF = genAtWords.GetNamedItem("kOrF").Value;
-                    int otpTemp = int.Parse(genAtWords.GetNamedItem("optTemperature").Value);
-                    int otpHyst = int.Parse(genAtWords.GetNamedItem("optTempHyst").Value);
+                    int optTemp = int.Parse(genAtWords.GetNamedItem("optTemperature").Value);
+                    int optHyst = int.Parse(genAtWords.GetNamedItem("optTempHyst").Value);
 
-                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, hreshold,
-                                       hyster, tempOff, tempInc, kOrF, otpTemp, otpHyst));
+                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, threshold,
+                                       hyster, tempOff, tempInc, kOrF, optTemp, optHyst));
                 }
-                else if(iType == 9 || iType == 8) 
+                else if(iType == NbtConstants.SENS_POWER || iType == NbtConstants.SENS_PULSE) 
                 {
                     int rfDects = int.Parse(genAtWords.GetNamedItem("rfDetectors").Value);
                     String addr1 = genAtWords.GetNamedItem("Address1").Value;
@@ -609,12 +609,12 @@ namespace Cyladex.SmartLogic
                     int xx = int.Parse(genAtWords.GetNamedItem("xx").Value);
                     int typeXYH = int.Parse(genAtWords.GetNamedItem("TypeXYH").Value);
 
-                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, hreshold,
+                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, threshold,
 			                                hyster, rfDects, addr1, addr2, doeNummer, doeRfAsC, xx, typeXYH));
                 }
                 else
                 {
-                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, hreshold, hyster));
+                    tList.mSensors.Add(new TTAdres(iCenNr, functie), new Sensor(name, iType, values, times, threshold, hyster));
                 }
             }	
             
@@ -627,7 +627,7 @@ namespace Cyladex.SmartLogic
                 XmlNode node = nodeList[index];
                 XmlNamedNodeMap genAtWords = node.Attributes;
 
-                String sName = (String)genAtWords.GetNamedItem("name").Value;
+                String sName = genAtWords.GetNamedItem("name").Value;
                 int iCentralenumber = int.Parse(genAtWords.GetNamedItem("centralenumber").Value);
                 int iNumber = int.Parse(genAtWords.GetNamedItem("number").Value);
                 Audio audio = new Audio(sName);
@@ -638,7 +638,7 @@ namespace Cyladex.SmartLogic
                 {
                     for (int index1 = 0; index1 < 8; index1++)
                     {
-                        audio.mSources[index1] = (String)genAtWords.GetNamedItem("source" + index1).Value;
+                        audio.mSources[index1] = genAtWords.GetNamedItem("source" + index1).Value;
                     }
                 }
                 catch (Exception) //objectnotFoundException
@@ -653,18 +653,18 @@ namespace Cyladex.SmartLogic
                 XmlNode node = nodeList[index];
                 XmlNamedNodeMap genAtWords = node.Attributes;
 
-                String sname = (String)genAtWords.GetNamedItem("name").Value;
+                String sname = genAtWords.GetNamedItem("name").Value;
                 int type = int.Parse(genAtWords.GetNamedItem("type").Value);
-                int nummBer = int.Parse(genAtWords.GetNamedItem("number").Value);
+                int number = int.Parse(genAtWords.GetNamedItem("number").Value);
 
                 // Motor numbers above 0x10000 keep only their low 16 bits. Motors are keyed by
                 // type and number.
-                if (nummBer > 0x10000)
+                if (number > 0x10000)
                 {
-                    nummBer = nummBer & 0xFFFF;
+                    number = number & 0xFFFF;
                 }
 
-                tList.mMotors.Add(new TTAdres(type, nummBer), new Motor(sname));
+                tList.mMotors.Add(new TTAdres(type, number), new Motor(sname));
             }
 
             nodeList = mDocument.GetElementsByTagName("Alarm");
