@@ -195,11 +195,11 @@ namespace Cyladex.SmartCommunication
 
             List<byte> tosend;
 
-            int lenght = 0;
+            int length = 0;
             if (data != null)
-                lenght = data.Length;
+                length = data.Length;
 
-            tosend = new List<byte>(6 + lenght);
+            tosend = new List<byte>(6 + length);
             tosend.Add(CCTSEL);
             tosend.Add(cen);
             tosend.Add((byte)Fnc);
